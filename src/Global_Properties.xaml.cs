@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using helpwriterlibrary;
+
+namespace HelpEditor
+{
+    public sealed partial class SearchOptionsControl : UserControl
+    {
+        private HWProject project = new HWProject();
+
+        public SearchOptionsControl()
+        {
+            InitializeComponent();
+            project = new HWProject();
+        }
+
+        public SearchOptionsControl(HWProject aHWp)
+        {
+            InitializeComponent();
+            project = aHWp;
+            // Items must exist before SelectedItem is set; WPF ignores a SelectedItem that is not
+            // among the items.
+            FillOptions();
+            try
+            {
+                SearchComboBox.SelectedItem = project.GetSearch();
+                DefaultPageComboBox.SelectedItem = project.GetDefaultPage();
+                // Items are CultureInfo objects, so the stored language is matched by text;
+                // OkButton_Click saves the text too.
+                LanguageComboBox.Text = project.GetLanguage();
+                IndexComboBox.SelectedItem = project.GetIndex();
+            }
+            catch
+            {
+            }
+        }
+
+        private void FillOptions()
+        {
+            SearchComboBox.Items.Add("internal");
+            SearchComboBox.Items.Add("external");
+            IndexComboBox.Items.Add("internal");
+            IndexComboBox.Items.Add("external");
+            LanguageComboBox.ItemsSource = System.Windows.Input.InputLanguageManager.Current.AvailableInputLanguages;
+            LanguageComboBox.SelectedIndex = 0;
+            List<string> list = project.gettitles();
+            foreach (string item in list)
+            {
+                DefaultPageComboBox.Items.Add(item);
+            }
+        }
+
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                // Setters run in order; a combo with no selection makes ToString throw, skipping
+                // later setters while earlier ones stay applied.
+                project.SetDefaultPage(DefaultPageComboBox.SelectedValue.ToString());
+                project.SetLanguage(LanguageComboBox.Text);
+                project.SetSearch(SearchComboBox.SelectedValue.ToString());
+                project.SetIndex(IndexComboBox.SelectedValue.ToString());
+                NavigationHelper.es(new MainMenuControl(project));
+            }
+            catch
+            {
+                NavigationHelper.es(new MainMenuControl(project));
+            }
+        }
+
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationHelper.es(new MainMenuControl(project));
+        }
+    }
+}

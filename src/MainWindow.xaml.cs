@@ -1,0 +1,85 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Shapes;
+using System.Windows.Input;
+using helpwriterlibrary;
+using System.IO;
+
+namespace HelpEditor
+{
+	public sealed partial class MainWindow : Window
+	{
+		private HWProject project = new HWProject();
+
+		public MainWindow()
+		{
+			InitializeComponent();
+			try
+			{
+				// If the input language cannot be read, the project keeps its own language.
+				project.SetLanguage(InputLanguageManager.Current.CurrentInputLanguage.ToString());
+			}
+			catch
+			{
+			}
+			NavigationHelper.er = this;
+			// When startup() is false, setup opens and any project file argument is ignored.
+			if (StartupChecker.eu().startup())
+			{
+				string text = GetProjectFileArgument();
+				if (text.Equals(string.Empty))
+				{
+					NavigationHelper.es(new MainMenuControl(project));
+				}
+				else
+				{
+					NavigationHelper.es(new MainMenuControl(text));
+				}
+			}
+			else
+			{
+				NavigationHelper.es(new ProjectSetup(project, false));
+			}
+		}
+
+		public void SetContent(UserControl content)
+		{
+			Content = content;
+		}
+
+		/// <summary>
+		/// Content is replaced before the check. A control without IParameterized still ends up
+		/// shown when the exception is thrown.
+		/// </summary>
+		public void ShowContent(UserControl content, object parameter)
+		{
+			Content = content;
+			IParameterized parameterized = content as IParameterized;
+			if (parameterized != null)
+			{
+				parameterized.__n05115dad3cd8cf45cf58a8cb(parameter);
+				return;
+			}
+			throw new ArgumentException("Internal Error, no implementation for passing data in control " + content.Name);
+		}
+
+		/// <summary>
+		/// Only the first argument counts. It must be an existing file whose extension is exactly
+		/// ".hwpj", and the comparison is case-sensitive. Otherwise the result is empty.
+		/// </summary>
+		private string GetProjectFileArgument()
+		{
+			string[] commandLineArgs = Environment.GetCommandLineArgs();
+			if (commandLineArgs.Length > 1)
+			{
+				string text = commandLineArgs[1];
+				if (File.Exists(text) && System.IO.Path.GetExtension(text) == ".hwpj")
+				{
+					return text;
+				}
+			}
+			return string.Empty;
+		}
+	}
+}
