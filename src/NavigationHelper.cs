@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace HelpEditor
+{
+    /// <summary>
+    /// Moves between the screens, which are shown one at a time in the main window.
+    /// </summary>
+    public static class NavigationHelper
+    {
+        public static MainWindow er;
+
+        public static void es(UserControl content)
+        {
+            er.SetContent(content);
+        }
+    }
+}
