@@ -80,8 +80,9 @@ namespace HelpEditor
 
         public void BuildTree(HWProject HWp)
         {
-            // Top-level headings are the ones getheading lists under "root".
-            List<string> heading = HWp.getheading("root");
+            // Top-level headings are the ones getheading lists under the root key, the one
+            // PageEditor2 gives a top-level page as its parent.
+            List<string> heading = HWp.getheading(StringLookup.eh(6621529));
             foreach (string item in heading)
             {
                 TocTree.Items.Add(BuildTreeItem(HWp, item));

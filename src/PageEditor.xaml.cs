@@ -28,9 +28,10 @@ namespace HelpEditor
 		private bool isNavigating;
 
 		/// <summary>
-		/// Stays 0 for a new page and only points at a stored page when isEditing is true.
+		/// Stays -2 for a new page, so containscontentid excludes no page, and only points at a
+		/// stored page when isEditing is true.
 		/// </summary>
-		private int pageIndex;
+		private int pageIndex = -2;
 
 		private string selectedHeading = string.Empty;
 
@@ -102,16 +103,16 @@ namespace HelpEditor
 		private void SetupControls()
 		{
 			HeadingTree.ItemsSource = BuildHeadingTree(project).Items;
-			// "/" is the top level, the same root BuildHeadingTree asks getheading for. Index 0 is
-			// therefore the default parent.
-			ParentComboBox.Items.Add("/");
+			// The root key is the top level, the same root BuildHeadingTree asks getheading for.
+			// Index 0 is therefore the default parent.
+			ParentComboBox.Items.Add(StringLookup.eh(6621529));
 			List<string> allheadings = project.getallheadings();
 			foreach (string item in allheadings)
 			{
 				ParentComboBox.Items.Add(item);
 			}
 			ParentComboBox.SelectedIndex = 0;
-			ParentComboBox.Text = "/";
+			ParentComboBox.Text = StringLookup.eh(6621529);
 			// A language name that CreateSpecificCulture rejects leaves every box on its current
 			// input language.
 			try
@@ -268,7 +269,7 @@ namespace HelpEditor
 		public TreeView BuildHeadingTree(HWProject project)
 		{
 			TreeView treeView = new TreeView();
-			List<string> heading = project.getheading("/");
+			List<string> heading = project.getheading(StringLookup.eh(6621529));
 			foreach (string item in heading)
 			{
 				treeView.Items.Add(BuildHeadingItem(project, item));
