@@ -202,7 +202,8 @@ namespace helpwriterlibrary
             string title = pages[i].title;
             pages.RemoveAt(i);
             int below = 0;
-            for (int child = pages.FindIndex(page => page.parent == title); child != -1; child = pages.FindIndex(page => page.parent == title))
+            int child;
+            while ((child = pages.FindIndex(page => page.parent == title)) != -1)
             {
                 below += 1 + DeleteAll(child);
             }
