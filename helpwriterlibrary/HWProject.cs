@@ -216,18 +216,21 @@ namespace helpwriterlibrary
         public int DeleteRenameChilds(int i)
         {
             HWPages page = pages[i];
-            int children = getnumchilds(i);
             pages.RemoveAt(i);
-            movechildren(page.title, page.parent);
-            return children;
+            return movechildren(page.title, page.parent);
         }
 
-        private void movechildren(string oldparent, string newparent)
+        /// <summary>
+        /// Gives the children of oldparent the parent newparent; returns how many there were.
+        /// </summary>
+        private int movechildren(string oldparent, string newparent)
         {
-            foreach (HWPages page in pages.Where(page => page.parent == oldparent))
+            List<HWPages> children = pages.Where(page => page.parent == oldparent).ToList();
+            foreach (HWPages page in children)
             {
                 page.parent = newparent;
             }
+            return children.Count;
         }
 
         /// <summary>
