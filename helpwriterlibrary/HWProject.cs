@@ -86,6 +86,7 @@ namespace helpwriterlibrary
         public void AddContent(HWPages page)
         {
             checktitle(page.title);
+            checkparent(-1, page);
             pages.Add(page);
         }
 
@@ -95,6 +96,7 @@ namespace helpwriterlibrary
         public void replacepage(int i, HWPages page)
         {
             checktitle(page.title);
+            checkparent(i, page);
             movechildren(pages[i].title, page.title);
             pages[i] = page;
         }
@@ -242,6 +244,21 @@ namespace helpwriterlibrary
             if (string.IsNullOrEmpty(title))
             {
                 throw new ArgumentException("A page needs a title.");
+            }
+        }
+
+        /// <summary>
+        /// Throws when page i, or a page with this title, would be the page's parent or stand
+        /// above it, as the heading tree would then have no end.
+        /// </summary>
+        private void checkparent(int i, HWPages page)
+        {
+            for (int j = findtitle(page.parent); j != -1; j = findtitle(pages[j].parent))
+            {
+                if (j == i || pages[j].title == page.title)
+                {
+                    throw new ArgumentException("A page cannot be placed under itself.");
+                }
             }
         }
 

@@ -55,12 +55,12 @@ namespace HelpEditor
         {
             try
             {
-                // Setters run in order; a combo with no selection makes ToString throw, skipping
-                // later setters while earlier ones stay applied.
-                project.SetDefaultPage(DefaultPageComboBox.SelectedValue.ToString());
+                // A combo with no selection, such as the default page of a project without pages,
+                // keeps the project's current value.
+                project.SetDefaultPage((DefaultPageComboBox.SelectedValue ?? project.GetDefaultPage()).ToString());
                 project.SetLanguage(LanguageComboBox.Text);
-                project.SetSearch(SearchComboBox.SelectedValue.ToString());
-                project.SetIndex(IndexComboBox.SelectedValue.ToString());
+                project.SetSearch((SearchComboBox.SelectedValue ?? project.GetSearch()).ToString());
+                project.SetIndex((IndexComboBox.SelectedValue ?? project.GetIndex()).ToString());
                 NavigationHelper.es(new MainMenuControl(project));
             }
             catch

@@ -10,9 +10,10 @@ namespace HelpEditor
         private HWProject project = new HWProject();
 
         /// <summary>
-        /// Project index of the selected heading, as returned by findtitle.
+        /// Project index of the selected heading, as returned by findtitle; -1 while none is
+        /// selected, so the buttons show their messages instead of acting on the first page.
         /// </summary>
-        private int selectedIndex = 0;
+        private int selectedIndex = -1;
 
         private TreeViewItem selectedItem;
 
@@ -54,7 +55,7 @@ namespace HelpEditor
                 TocTree.Items.Clear();
                 string toselect = selectedItem.Header.ToString();
                 selectedIndex = project.findtitle(toselect);
-                // Passing false keeps itemSelected set, so selectedItem, now detached from the
+                // Passing false keeps the selected index, and selectedItem, now detached from the
                 // rebuilt tree, still names the heading for another move.
                 RefreshTree(false);
             }
@@ -65,8 +66,8 @@ namespace HelpEditor
         }
 
         /// <summary>
-        /// true also clears itemSelected so the next click is recorded; use it when the selected
-        /// heading may be gone.
+        /// true also clears itemSelected and the selected index; use it when the selected heading
+        /// may be gone.
         /// </summary>
         private void RefreshTree(bool select)
         {
@@ -75,6 +76,7 @@ namespace HelpEditor
             if (select)
             {
                 itemSelected = false;
+                selectedIndex = -1;
             }
         }
 
@@ -113,11 +115,16 @@ namespace HelpEditor
 
         /// <summary>
         /// TreeViewItem.Selected bubbles from the clicked item up through its ancestors, all
-        /// carrying this handler; the flag keeps only the first, innermost call. It is cleared only
-        /// by RefreshTree(true) and the rename and keyword cancel handlers.
+        /// carrying this handler; the flag keeps only the first, innermost call. That call comes
+        /// from the clicked item itself, so it clears the flag and each new click is recorded.
         /// </summary>
         private void TreeItem_Selected(object sender, RoutedEventArgs e)
         {
+            if (sender == e.OriginalSource)
+            {
+                itemSelected = false;
+            }
+
             if (!itemSelected)
             {
                 itemSelected = true;
@@ -163,7 +170,14 @@ namespace HelpEditor
 
         private void EditPageButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new PageEditor2(project, project.getpage(selectedIndex).GetTitle()));
+            try
+            {
+                NavigationHelper.es(new PageEditor2(project, project.getpage(selectedIndex).GetTitle()));
+            }
+            catch
+            {
+                ShowError("Please Select a page to edit");
+            }
         }
 
         private void ConfirmRenameButton_Click(object sender, RoutedEventArgs e)

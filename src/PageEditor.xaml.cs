@@ -23,7 +23,7 @@ namespace HelpEditor
 		/// <summary>
 		/// Guards HeadingItem_Selected against re-entry. Selected bubbles, so a click on a nested
 		/// item also runs the handler of every ancestor item. The flag lets only the first and
-		/// innermost one set selectedHeading.
+		/// innermost one set selectedHeading, until the user stays on the page.
 		/// </summary>
 		private bool isNavigating;
 
@@ -140,8 +140,13 @@ namespace HelpEditor
 			ErrorGrid.Visibility = System.Windows.Visibility.Visible;
 		}
 
+		/// <summary>
+		/// Staying also forgets the heading or Cancel that asked, so the next one is taken.
+		/// </summary>
 		private void DismissConfirmButton_Click(object sender, RoutedEventArgs e)
 		{
+			isNavigating = false;
+			returnToMenu = false;
 			ConfirmGrid.Visibility = System.Windows.Visibility.Hidden;
 			MainGrid.Visibility = System.Windows.Visibility.Visible;
 		}
@@ -222,6 +227,11 @@ namespace HelpEditor
 		{
 			try
 			{
+				// An empty box throws into the catch, which says no keyword was entered.
+				if (KeywordTextBox.Text == string.Empty)
+				{
+					throw new ArgumentException();
+				}
 				KeywordsListBox.Items.Add(KeywordTextBox.Text);
 				isModified = true;
 				KeywordTextBox.Clear();

@@ -226,6 +226,11 @@ namespace HelpEditor
         {
             try
             {
+                // An empty box throws into the catch, which says no keyword was entered.
+                if (keywordInput.Text == string.Empty)
+                {
+                    throw new ArgumentException();
+                }
                 keywordList.Items.Add(keywordInput.Text);
                 IsTextModified = true;
                 keywordInput.Clear();
@@ -320,8 +325,8 @@ namespace HelpEditor
 
         private void getselecteditemname(object sender, RoutedEventArgs e)
         {
-            // Only the first call is handled, which is the item actually clicked; the flag is
-            // never cleared, so later selections in this editor are ignored.
+            // Only the first call is handled, which is the item actually clicked; tbackn clears
+            // the flag when the user keeps editing.
             if (!ItemSelectedChanged)
             {
                 ItemSelectedChanged = true;
@@ -389,11 +394,21 @@ namespace HelpEditor
             // The TimeSpan(long) constructor takes ticks, so 200 is 20 microseconds and the timer
             // fires as often as the dispatcher allows.
             dialogTimer.Interval = new TimeSpan(200);
-            // Each call adds another Tick handler.
+            // Removed first, so a second load does not add the handler twice.
+            dialogTimer.Tick -= iscontrolClosed;
             dialogTimer.Tick += iscontrolClosed;
             dialogTimer.IsEnabled = true;
             dialogTimer.Start();
         }
+        /// <summary>
+        /// A running timer is held by the dispatcher, so it stops when the editor leaves the
+        /// window; UpdateText starts it again on the next load.
+        /// </summary>
+        private void StopTimer(object sender, RoutedEventArgs e)
+        {
+            dialogTimer.Stop();
+        }
+
         private void iscontrolClosed(object sender, EventArgs e)
         {
             // Locks the bottom bar while an editor dialog is open.
@@ -434,8 +449,14 @@ namespace HelpEditor
             messagePanel.Visibility = Visibility.Visible;
         }
 
+        /// <summary>
+        /// Keeping on editing forgets the tree selection or return that asked, so the next one is
+        /// taken.
+        /// </summary>
         private void tbackn(object sender, RoutedEventArgs e)
         {
+            ItemSelectedChanged = false;
+            IsReturningToMain = false;
             unsavedChangesPanel.Visibility = Visibility.Hidden;
             contentGrid.Visibility = Visibility.Visible;
         }

@@ -69,7 +69,7 @@ namespace helpwriterlibrary.Tests
             Assert.Equal(new[] { "Detail" }, project.getheading("Chapters"));
             Assert.Equal("Chapters", project.GetDefaultPage());
             Assert.Equal(new[] { "chapters" }, project.getkeywords(3));
-            // What the table of contents passes with nothing selected.
+            // A title that page 0 does not have.
             Assert.Throws<ArgumentException>(() => project.updatetitle(0, string.Empty, "Other"));
         }
 
@@ -89,7 +89,7 @@ namespace helpwriterlibrary.Tests
         }
 
         [Fact]
-        public void NoSelectionAndEmptyTitlesThrowAndChangeNothing()
+        public void NoSelectionEmptyTitlesAndPagesUnderThemselvesThrowAndChangeNothing()
         {
             HWProject empty = new HWProject();
             foreach (Action action in new Action[] { () => empty.getpage(0), () => empty.moveuptoc(0), () => empty.movedowntoc(0),
@@ -103,6 +103,9 @@ namespace helpwriterlibrary.Tests
             Assert.Throws<ArgumentException>(() => project.AddContent(Page(string.Empty, Root, "empty")));
             Assert.Throws<ArgumentException>(() => project.replacepage(0, Page(string.Empty, Root, "guide")));
             Assert.Throws<ArgumentException>(() => project.updatetitle(0, "Guide", string.Empty));
+            // The editors' parent lists hold the page itself and the pages below it.
+            Assert.Throws<ArgumentException>(() => project.replacepage(3, Page("Topics", "Detail", "topics")));
+            Assert.Throws<ArgumentException>(() => project.AddContent(Page("Guide", "Guide", "again")));
             Assert.Equal(new[] { "Guide", "Start", "Appendix", "Topics", "Detail" }, project.gettitles());
             Assert.Equal(new[] { "Start", "Topics" }, project.getheading("Guide"));
         }
