@@ -18,7 +18,7 @@ namespace helpwriterlibrary
             setupfile = Path.Combine(folder, "HelpEditor", "setup");
         }
 
-        public static StartupChecker eu()
+        public static StartupChecker GetInstance()
         {
             return instance ??= new StartupChecker(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
         }

@@ -5,6 +5,6 @@ namespace HelpEditor
     /// </summary>
     public interface IParameterized
     {
-        void __n05115dad3cd8cf45cf58a8cb(object parameter);
+        void SetParameter(object parameter);
     }
 }

@@ -32,17 +32,17 @@ namespace HelpEditor
 
         private void PagesButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new PageEditor2(project));
+            NavigationHelper.Navigate(new PageEditor2(project));
         }
 
         private void TocButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new TocEditorControl(project));
+            NavigationHelper.Navigate(new TocEditorControl(project));
         }
 
         private void PropertiesButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new SearchOptionsControl(project));
+            NavigationHelper.Navigate(new SearchOptionsControl(project));
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace HelpEditor
             {
                 if (project.GetFileName() == string.Empty)
                 {
-                    NavigationHelper.es(new ProjectSetup(project, true));
+                    NavigationHelper.Navigate(new ProjectSetup(project, true));
                     return;
                 }
                 project.Save(project.GetFileName());

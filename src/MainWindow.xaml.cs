@@ -23,23 +23,23 @@ namespace HelpEditor
 			catch
 			{
 			}
-			NavigationHelper.er = this;
+			NavigationHelper.MainWindow = this;
 			// When startup() is false, setup opens and any project file argument is ignored.
-			if (StartupChecker.eu().startup())
+			if (StartupChecker.GetInstance().startup())
 			{
 				string text = GetProjectFileArgument();
 				if (text.Equals(string.Empty))
 				{
-					NavigationHelper.es(new MainMenuControl(project));
+					NavigationHelper.Navigate(new MainMenuControl(project));
 				}
 				else
 				{
-					NavigationHelper.es(new MainMenuControl(text));
+					NavigationHelper.Navigate(new MainMenuControl(text));
 				}
 			}
 			else
 			{
-				NavigationHelper.es(new ProjectSetup(project, false));
+				NavigationHelper.Navigate(new ProjectSetup(project, false));
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace HelpEditor
 			IParameterized parameterized = content as IParameterized;
 			if (parameterized != null)
 			{
-				parameterized.__n05115dad3cd8cf45cf58a8cb(parameter);
+				parameterized.SetParameter(parameter);
 				return;
 			}
 			throw new ArgumentException("Internal Error, no implementation for passing data in control " + content.Name);

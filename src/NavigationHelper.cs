@@ -7,11 +7,11 @@ namespace HelpEditor
     /// </summary>
     public static class NavigationHelper
     {
-        public static MainWindow er;
+        public static MainWindow MainWindow;
 
-        public static void es(UserControl content)
+        public static void Navigate(UserControl content)
         {
-            er.SetContent(content);
+            MainWindow.SetContent(content);
         }
     }
 }

@@ -155,11 +155,11 @@ namespace HelpEditor
 		{
 			if (returnToMenu)
 			{
-				NavigationHelper.es(new MainMenuControl(project));
+				NavigationHelper.Navigate(new MainMenuControl(project));
 			}
 			else
 			{
-				NavigationHelper.es(new PageEditor(project, selectedHeading));
+				NavigationHelper.Navigate(new PageEditor(project, selectedHeading));
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace HelpEditor
 				}
 				project.setstylesheet(StylesheetTextBox.Text);
 				// A fresh new-page editor rebuilds the heading tree so the saved page appears.
-				NavigationHelper.es(new PageEditor(project));
+				NavigationHelper.Navigate(new PageEditor(project));
 			}
 			catch
 			{
@@ -267,7 +267,7 @@ namespace HelpEditor
 			}
 			else
 			{
-				NavigationHelper.es(new MainMenuControl(project));
+				NavigationHelper.Navigate(new MainMenuControl(project));
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace HelpEditor
 				}
 				else
 				{
-					NavigationHelper.es(new PageEditor(project, selectedHeading));
+					NavigationHelper.Navigate(new PageEditor(project, selectedHeading));
 				}
 			}
 		}

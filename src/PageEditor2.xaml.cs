@@ -208,7 +208,7 @@ namespace HelpEditor
                 }
                 
                 // Reopens a blank editor on the updated project.
-                NavigationHelper.es(new PageEditor2(current));
+                NavigationHelper.Navigate(new PageEditor2(current));
                 
             }
             catch
@@ -275,7 +275,7 @@ namespace HelpEditor
             }
             else
             {
-                NavigationHelper.es(new MainMenuControl(current));
+                NavigationHelper.Navigate(new MainMenuControl(current));
             }
         }
         
@@ -344,7 +344,7 @@ namespace HelpEditor
                 }
                 else
                 {
-                    NavigationHelper.es(new PageEditor2(current, selectedHWpage));                    
+                    NavigationHelper.Navigate(new PageEditor2(current, selectedHWpage));                    
                 }
                 
             }
@@ -465,11 +465,11 @@ namespace HelpEditor
             // False means the prompt came from a tree selection.
             if (!IsReturningToMain)
             {
-                NavigationHelper.es(new PageEditor2(current, selectedHWpage));
+                NavigationHelper.Navigate(new PageEditor2(current, selectedHWpage));
             }
             else
             {
-                NavigationHelper.es(new MainMenuControl(current));
+                NavigationHelper.Navigate(new MainMenuControl(current));
             }
             
         }

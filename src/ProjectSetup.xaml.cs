@@ -29,8 +29,8 @@ namespace HelpEditor
                 // MainWindow opens only the ".hwpj" extension. An empty path stays empty, and
                 // writing it throws.
                 project.Save(Path.ChangeExtension(FileTextBox.Text, ".hwpj"));
-                StartupChecker.eu().recordsetup();
-                NavigationHelper.es(new MainMenuControl(project));
+                StartupChecker.GetInstance().recordsetup();
+                NavigationHelper.Navigate(new MainMenuControl(project));
             }
             catch
             {
@@ -40,7 +40,7 @@ namespace HelpEditor
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new MainMenuControl(project));
+            NavigationHelper.Navigate(new MainMenuControl(project));
         }
 
         private void CloseMessageButton_Click(object sender, RoutedEventArgs e)

@@ -61,17 +61,17 @@ namespace HelpEditor
                 project.SetLanguage(LanguageComboBox.Text);
                 project.SetSearch((SearchComboBox.SelectedValue ?? project.GetSearch()).ToString());
                 project.SetIndex((IndexComboBox.SelectedValue ?? project.GetIndex()).ToString());
-                NavigationHelper.es(new MainMenuControl(project));
+                NavigationHelper.Navigate(new MainMenuControl(project));
             }
             catch
             {
-                NavigationHelper.es(new MainMenuControl(project));
+                NavigationHelper.Navigate(new MainMenuControl(project));
             }
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new MainMenuControl(project));
+            NavigationHelper.Navigate(new MainMenuControl(project));
         }
     }
 }

@@ -149,7 +149,7 @@ namespace HelpEditor
 
         private void BackButton_Click(object sender, RoutedEventArgs e)
         {
-            NavigationHelper.es(new MainMenuControl(project));
+            NavigationHelper.Navigate(new MainMenuControl(project));
         }
 
         private void MoveDownButton_Click(object sender, RoutedEventArgs e)
@@ -172,7 +172,7 @@ namespace HelpEditor
         {
             try
             {
-                NavigationHelper.es(new PageEditor2(project, project.getpage(selectedIndex).GetTitle()));
+                NavigationHelper.Navigate(new PageEditor2(project, project.getpage(selectedIndex).GetTitle()));
             }
             catch
             {
@@ -189,7 +189,7 @@ namespace HelpEditor
                 project.updatetitle(selectedIndex, selectedTitle, RenameTextBox.Text);
                 RenameTextBox.Text = string.Empty;
                 RenamePanel.Visibility = Visibility.Hidden;
-                NavigationHelper.es(new TocEditorControl(project));
+                NavigationHelper.Navigate(new TocEditorControl(project));
             }
             catch
             {
@@ -257,7 +257,7 @@ namespace HelpEditor
 
                 project.changekeywords(selectedIndex, list);
                 KeywordsPanel.Visibility = Visibility.Hidden;
-                NavigationHelper.es(new TocEditorControl(project));
+                NavigationHelper.Navigate(new TocEditorControl(project));
             }
             catch
             {
@@ -377,7 +377,7 @@ namespace HelpEditor
             {
                 // Same page lookup as EditPageButton_Click, but opens PageEditor instead of
                 // PageEditor2.
-                NavigationHelper.es(new PageEditor(project, project.getpage(selectedIndex).GetTitle()));
+                NavigationHelper.Navigate(new PageEditor(project, project.getpage(selectedIndex).GetTitle()));
             }
             catch
             {
