@@ -141,7 +141,7 @@ namespace HelpEditor
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void NewProject(object sender, RoutedEventArgs e)
+        private void OpenHelpViewer(object sender, RoutedEventArgs e)
         {
             HelpViewer newmenu = new HelpViewer();
             newmenu.ShowDialog();
@@ -178,7 +178,7 @@ namespace HelpEditor
                 // A duplicate ID stops the save before the project is changed.
                 if (current.containscontentid(contentIdBox.Text, pagenum))
                 {
-                    invalidContentID(StringLookup.eh(6621556));
+                    ShowMessage(StringLookup.eh(6621556));
                     return;
                 }
 
@@ -213,7 +213,7 @@ namespace HelpEditor
             }
             catch
             {
-                invalidContentID(StringLookup.eh(6621605));
+                ShowMessage(StringLookup.eh(6621605));
             }
         }
 
@@ -237,7 +237,7 @@ namespace HelpEditor
             }
             catch
             {
-                invalidContentID(StringLookup.eh(6621188));
+                ShowMessage(StringLookup.eh(6621188));
             }
         }
 
@@ -259,7 +259,7 @@ namespace HelpEditor
             }
             catch
             {
-                invalidContentID(StringLookup.eh(6621251));
+                ShowMessage(StringLookup.eh(6621251));
             }
         }
 
@@ -267,7 +267,7 @@ namespace HelpEditor
         {
             if (IsTextModified || htmlEditor.getchanged())
             {
-                        // Tells tbackd to go to the main menu instead of the selected page.
+                        // Tells DiscardChanges to go to the main menu instead of the selected page.
                         IsReturningToMain = true;
                         unsavedChangesPanel.Visibility = Visibility.Visible;
                         contentGrid.Visibility = Visibility.Hidden;                       
@@ -306,7 +306,7 @@ namespace HelpEditor
             temptreeview.Header = heading;
             // Selected bubbles from a nested item through every ancestor, and each has this
             // handler attached.
-            temptreeview.Selected += getselecteditemname;
+            temptreeview.Selected += HeadingItem_Selected;
             List<string> temphwlist = hwp.getheading(heading);
 
             if (temphwlist.Count > 0)
@@ -323,9 +323,9 @@ namespace HelpEditor
             return temptreeview;
         }
 
-        private void getselecteditemname(object sender, RoutedEventArgs e)
+        private void HeadingItem_Selected(object sender, RoutedEventArgs e)
         {
-            // Only the first call is handled, which is the item actually clicked; tbackn clears
+            // Only the first call is handled, which is the item actually clicked; KeepEditing clears
             // the flag when the user keeps editing.
             if (!ItemSelectedChanged)
             {
@@ -382,14 +382,14 @@ namespace HelpEditor
                 ApplyStylesheet();
             }
 
-            saveTimer();
+            StartDialogTimer();
             
             // Loading the page and stylesheet must not count as an edit.
             htmlEditor.setchanged(false);
             IsTextModified = false;
         }
               
-        private void saveTimer()
+        private void StartDialogTimer()
         {
             // The TimeSpan(long) constructor takes ticks, so 200 is 20 microseconds and the timer
             // fires as often as the dispatcher allows.
@@ -432,7 +432,7 @@ namespace HelpEditor
             catch { }
         }
 
-        private void submitfixed(object sender, RoutedEventArgs e)
+        private void CloseMessage(object sender, RoutedEventArgs e)
         {
             
                 contentGrid.Visibility = Visibility.Visible;
@@ -440,12 +440,12 @@ namespace HelpEditor
             
         }
                 
-        private void invalidContentID(string theissue)
+        private void ShowMessage(string message)
         {
             // The message panel shares the editor's cell, so the editor is hidden while it shows;
-            // submitfixed restores it.
+            // CloseMessage restores it.
             contentGrid.Visibility = Visibility.Hidden;
-            messageText.Text = theissue;
+            messageText.Text = message;
             messagePanel.Visibility = Visibility.Visible;
         }
 
@@ -453,14 +453,14 @@ namespace HelpEditor
         /// Keeping on editing forgets the tree selection or return that asked, so the next one is
         /// taken.
         /// </summary>
-        private void tbackn(object sender, RoutedEventArgs e)
+        private void KeepEditing(object sender, RoutedEventArgs e)
         {
             ItemSelectedChanged = false;
             IsReturningToMain = false;
             unsavedChangesPanel.Visibility = Visibility.Hidden;
             contentGrid.Visibility = Visibility.Visible;
         }
-        private void tbackd(object sender, RoutedEventArgs e)
+        private void DiscardChanges(object sender, RoutedEventArgs e)
         {
             // False means the prompt came from a tree selection.
             if (!IsReturningToMain)
