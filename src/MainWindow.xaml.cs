@@ -27,14 +27,14 @@ namespace HelpEditor
 			// When startup() is false, setup opens and any project file argument is ignored.
 			if (StartupChecker.GetInstance().startup())
 			{
-				string text = GetProjectFileArgument();
-				if (text.Equals(string.Empty))
+				string projectFile = GetProjectFileArgument();
+				if (projectFile.Equals(string.Empty))
 				{
 					NavigationHelper.Navigate(new MainMenuControl(project));
 				}
 				else
 				{
-					NavigationHelper.Navigate(new MainMenuControl(text));
+					NavigationHelper.Navigate(new MainMenuControl(projectFile));
 				}
 			}
 			else
@@ -55,8 +55,7 @@ namespace HelpEditor
 		public void ShowContent(UserControl content, object parameter)
 		{
 			Content = content;
-			IParameterized parameterized = content as IParameterized;
-			if (parameterized != null)
+			if (content is IParameterized parameterized)
 			{
 				parameterized.SetParameter(parameter);
 				return;
@@ -73,10 +72,10 @@ namespace HelpEditor
 			string[] commandLineArgs = Environment.GetCommandLineArgs();
 			if (commandLineArgs.Length > 1)
 			{
-				string text = commandLineArgs[1];
-				if (File.Exists(text) && System.IO.Path.GetExtension(text) == ".hwpj")
+				string path = commandLineArgs[1];
+				if (File.Exists(path) && System.IO.Path.GetExtension(path) == ".hwpj")
 				{
-					return text;
+					return path;
 				}
 			}
 			return string.Empty;

@@ -61,42 +61,42 @@ namespace HelpEditor
 			SetupControls();
 			// findtitle gives -1 when no page has this title, and the editor then opens empty as a
 			// new page.
-			int num = this.project.findtitle(title);
-			if (num != -1)
+			int index = this.project.findtitle(title);
+			if (index != -1)
 			{
 				isEditing = true;
-				pageIndex = num;
-				HWPages hWPages = this.project.getpage(num);
-				TitleTextBox.Text = hWPages.GetTitle();
-				ParentComboBox.SelectedItem = hWPages.GetParent();
-				foreach (string keyword in hWPages.getkeywords())
+				pageIndex = index;
+				HWPages page = this.project.getpage(index);
+				TitleTextBox.Text = page.GetTitle();
+				ParentComboBox.SelectedItem = page.GetParent();
+				foreach (string keyword in page.getkeywords())
 				{
 					KeywordsListBox.Items.Add(keyword);
 				}
-				IdTextBox.Text = hWPages.GetIDNumber();
-				pageBody = hWPages.GetBody();
+				IdTextBox.Text = page.GetIDNumber();
+				pageBody = page.GetBody();
 				// Filling TitleTextBox raised TextChanged and set isModified, so it is cleared
 				// once the stored values are shown.
 				isModified = false;
 			}
 		}
 
-		public PageEditor(HWProject project, int num)
+		public PageEditor(HWProject project, int index)
 		{
 			InitializeComponent();
 			this.project = project;
 			SetupControls();
 			isEditing = true;
-			pageIndex = num;
-			HWPages hWPages = this.project.getpage(num);
-			TitleTextBox.Text = hWPages.GetTitle();
-			ParentComboBox.SelectedItem = hWPages.GetParent();
-			foreach (string keyword in hWPages.getkeywords())
+			pageIndex = index;
+			HWPages page = this.project.getpage(index);
+			TitleTextBox.Text = page.GetTitle();
+			ParentComboBox.SelectedItem = page.GetParent();
+			foreach (string keyword in page.getkeywords())
 			{
 				KeywordsListBox.Items.Add(keyword);
 			}
-			IdTextBox.Text = hWPages.GetIDNumber();
-			pageBody = hWPages.GetBody();
+			IdTextBox.Text = page.GetIDNumber();
+			pageBody = page.GetBody();
 			isModified = false;
 		}
 
@@ -106,8 +106,7 @@ namespace HelpEditor
 			// The root key is the top level, the same root BuildHeadingTree asks getheading for.
 			// Index 0 is therefore the default parent.
 			ParentComboBox.Items.Add(StringLookup.eh(6621529));
-			List<string> allheadings = project.getallheadings();
-			foreach (string item in allheadings)
+			foreach (string item in project.getallheadings())
 			{
 				ParentComboBox.Items.Add(item);
 			}
@@ -246,10 +245,9 @@ namespace HelpEditor
 		{
 			try
 			{
-				// With nothing selected this is -1, and RemoveAt throws into the catch.
-				int selectedIndex = KeywordsListBox.SelectedIndex;
+				// With nothing selected SelectedIndex is -1, and RemoveAt throws into the catch.
 				isModified = true;
-				KeywordsListBox.Items.RemoveAt(selectedIndex);
+				KeywordsListBox.Items.RemoveAt(KeywordsListBox.SelectedIndex);
 			}
 			catch
 			{
@@ -279,8 +277,7 @@ namespace HelpEditor
 		public TreeView BuildHeadingTree(HWProject project)
 		{
 			TreeView treeView = new TreeView();
-			List<string> heading = project.getheading(StringLookup.eh(6621529));
-			foreach (string item in heading)
+			foreach (string item in project.getheading(StringLookup.eh(6621529)))
 			{
 				treeView.Items.Add(BuildHeadingItem(project, item));
 			}
@@ -292,10 +289,10 @@ namespace HelpEditor
 			TreeViewItem treeViewItem = new TreeViewItem();
 			treeViewItem.Header = title;
 			treeViewItem.Selected += HeadingItem_Selected;
-			List<string> heading = project.getheading(title);
-			if (heading.Count > 0)
+			List<string> children = project.getheading(title);
+			if (children.Count > 0)
 			{
-				foreach (string item in heading)
+				foreach (string item in children)
 				{
 					treeViewItem.Items.Add(BuildHeadingItem(project, item));
 				}
@@ -311,8 +308,7 @@ namespace HelpEditor
 			if (!isNavigating)
 			{
 				isNavigating = true;
-				TreeViewItem treeViewItem = sender as TreeViewItem;
-				selectedHeading = treeViewItem.Header.ToString();
+				selectedHeading = (sender as TreeViewItem).Header.ToString();
 				if (isModified)
 				{
 					MainGrid.Visibility = System.Windows.Visibility.Hidden;

@@ -68,9 +68,9 @@ namespace HelpEditor
                 parentHeadingBox.SelectedItem = currentpage.GetParent();
                
 
-                foreach (string htmlw in currentpage.getkeywords())
+                foreach (string keyword in currentpage.getkeywords())
                 {
-                    keywordList.Items.Add(htmlw);
+                    keywordList.Items.Add(keyword);
                 }
 
                 contentIdBox.Text = currentpage.GetIDNumber();
@@ -108,9 +108,9 @@ namespace HelpEditor
 
             parentHeadingBox.SelectedItem = currentpage.GetParent();
             
-            foreach (string htmlw in currentpage.getkeywords())
+            foreach (string keyword in currentpage.getkeywords())
             {
-                keywordList.Items.Add(htmlw);
+                keywordList.Items.Add(keyword);
             }
 
             contentIdBox.Text = currentpage.GetIDNumber();
@@ -143,8 +143,7 @@ namespace HelpEditor
         /// <param name="e"></param>
         private void OpenHelpViewer(object sender, RoutedEventArgs e)
         {
-            HelpViewer newmenu = new HelpViewer();
-            newmenu.ShowDialog();
+            new HelpViewer().ShowDialog();
         }
         
         /// <summary>
@@ -253,9 +252,8 @@ namespace HelpEditor
             {
                 // SelectedIndex is -1 when nothing is selected; RemoveAt then throws and the catch
                 // shows a message.
-                int num = keywordList.SelectedIndex;
                 IsTextModified = true;
-                keywordList.Items.RemoveAt(num);
+                keywordList.Items.RemoveAt(keywordList.SelectedIndex);
             }
             catch
             {
@@ -331,9 +329,7 @@ namespace HelpEditor
             {
                 ItemSelectedChanged = true;
                 
-                TreeViewItem temp = sender as TreeViewItem;
-                
-                selectedHWpage = temp.Header.ToString();
+                selectedHWpage = (sender as TreeViewItem).Header.ToString();
                 
                 // Navigation waits for the user's answer when the title, keywords or HTML have
                 // changed.

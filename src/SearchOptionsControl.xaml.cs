@@ -44,8 +44,7 @@ namespace HelpEditor
             IndexComboBox.Items.Add("external");
             LanguageComboBox.ItemsSource = System.Windows.Input.InputLanguageManager.Current.AvailableInputLanguages;
             LanguageComboBox.SelectedIndex = 0;
-            List<string> list = project.gettitles();
-            foreach (string item in list)
+            foreach (string item in project.gettitles())
             {
                 DefaultPageComboBox.Items.Add(item);
             }

@@ -53,8 +53,7 @@ namespace HelpEditor
                 // the heading's position changed.
                 project.moveuptoc(selectedIndex);
                 TocTree.Items.Clear();
-                string toselect = selectedItem.Header.ToString();
-                selectedIndex = project.findtitle(toselect);
+                selectedIndex = project.findtitle(selectedItem.Header.ToString());
                 // Passing false keeps the selected index, and selectedItem, now detached from the
                 // rebuilt tree, still names the heading for another move.
                 RefreshTree(false);
@@ -84,8 +83,7 @@ namespace HelpEditor
         {
             // Top-level headings are the ones getheading lists under the root key, the one
             // PageEditor2 gives a top-level page as its parent.
-            List<string> heading = HWp.getheading(StringLookup.eh(6621529));
-            foreach (string item in heading)
+            foreach (string item in HWp.getheading(StringLookup.eh(6621529)))
             {
                 TocTree.Items.Add(BuildTreeItem(HWp, item));
             }
@@ -99,10 +97,10 @@ namespace HelpEditor
             TreeViewItem treeViewItem = new TreeViewItem();
             treeViewItem.Header = heading;
             treeViewItem.Selected += TreeItem_Selected;
-            List<string> heading2 = HWp.getheading(heading);
-            if (heading2.Count > 0)
+            List<string> children = HWp.getheading(heading);
+            if (children.Count > 0)
             {
-                foreach (string item in heading2)
+                foreach (string item in children)
                 {
                     treeViewItem.Items.Add(BuildTreeItem(HWp, item));
                 }
@@ -129,8 +127,7 @@ namespace HelpEditor
             {
                 itemSelected = true;
                 selectedItem = sender as TreeViewItem;
-                string toselect = selectedItem.Header.ToString();
-                selectedIndex = project.findtitle(toselect);
+                selectedIndex = project.findtitle(selectedItem.Header.ToString());
                 selectedTitle = selectedItem.Header.ToString();
             }
         }
@@ -158,8 +155,7 @@ namespace HelpEditor
             {
                 project.movedowntoc(selectedIndex);
                 TocTree.Items.Clear();
-                string toselect = selectedItem.Header.ToString();
-                selectedIndex = project.findtitle(toselect);
+                selectedIndex = project.findtitle(selectedItem.Header.ToString());
                 RefreshTree(false);
             }
             catch
@@ -278,8 +274,7 @@ namespace HelpEditor
         {
             try
             {
-                List<string> list = project.getkeywords(selectedIndex);
-                foreach (string item in list)
+                foreach (string item in project.getkeywords(selectedIndex))
                 {
                     KeywordsList.Items.Add(item);
                 }
@@ -315,9 +310,9 @@ namespace HelpEditor
         {
             try
             {
-                int num = project.DeleteAll(selectedIndex);
+                int deleted = project.DeleteAll(selectedIndex);
                 DeletePanel.Visibility = Visibility.Hidden;
-                ShowError("Deleted " + num + "Child nodes.");
+                ShowError("Deleted " + deleted + "Child nodes.");
                 RefreshTree(true);
                 return;
             }
@@ -334,9 +329,9 @@ namespace HelpEditor
             {
                 // Backs the "Delete and Keep Children" choice; the returned count is shown in the
                 // message panel.
-                int num = project.DeleteRenameChilds(selectedIndex);
+                int moved = project.DeleteRenameChilds(selectedIndex);
                 DeletePanel.Visibility = Visibility.Hidden;
-                ShowError("Deleted " + num + " Child Nodes");
+                ShowError("Deleted " + moved + " Child Nodes");
                 RefreshTree(true);
                 return;
             }
